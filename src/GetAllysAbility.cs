@@ -149,10 +149,10 @@ public class GetAllysAbility : ActiveAbility
             RemoveActivator(item);
             ally = null;
 
-            // Falls back to the first remaining activator that is a non-ally AllyAbility.
+            // Falls back to the animal of the first remaining activator that is not an ally yet.
             foreach (var activator in activators)
             {
-                var goally = activator as AllyAbility;
+                var goally = ((GameObject)activator).GetComponent<Animal>().GetAbility<AllyAbility>();
                 if (goally != null && !goally.isAlly)
                 {
                     ally = goally;

@@ -81,7 +81,7 @@ public class GrabAbility : ActiveAbility
         // Picking up a present makes it a deactivator, so the ability stays off until a
         // PresentPoint lifts it. isPresentZone is reset here, so one Act cannot both pick up and
         // deliver.
-        if (presentInMouth == null)
+        if (presentInMouth == null && isPresent)
         {
             presentInMouth = Instantiate(presentPrefab, mouth.position, Quaternion.Euler(0, 0f, 0)) as GameObject;
             presentInMouth.transform.parent = mouth;
@@ -154,10 +154,10 @@ public class GrabAbility : ActiveAbility
 
             foodInMouth = null;
             // GrabAbility.CheckItem ends in Ability.CheckItem, which returns true, so this loop
-            // stops after the first collided object.
+            // stops after the first collided object that is not destroyed.
             foreach (var go in triggerCollider.collidedObjects)
             {
-                if (CheckItem(go))
+                if (go != null && CheckItem(go))
                     break;
             }
         }
@@ -185,6 +185,17 @@ public class GrabAbility : ActiveAbility
 
     public override bool CheckItem(GameObject item)
     {
+        if (item.CompareTag("food"))
+        {
+            AddActivator(item);
+            food = Food.Check(item);
+        }
+
+        var child = ChildOf(item);
+        if (childs != null && child != null && child.gameObject.activeSelf && !childs.Contains(child))
+        {
+            childs.Add(child);
+        }
 
         if(item.CompareTag("Presents"))
         {
@@ -208,6 +219,21 @@ public class GrabAbility : ActiveAbility
 
     public override void UncheckItem(GameObject item)
     {
+        if (item.CompareTag("food"))
+        {
+            RemoveActivator(item);
+
+            if (food != null && food.gameObject == item)
+            {
+                food = null;
+            }
+        }
+
+        if (childs != null)
+        {
+            childs.Remove(ChildOf(item));
+        }
+
         if (item.CompareTag("Presents"))
         {
             isPresent = false;
@@ -228,5 +254,11 @@ public class GrabAbility : ActiveAbility
 
         if (foodInMouth == null)
             attackAbility.RemoveDeactivator(this);
+    }
+
+    private static ChildAbility ChildOf(GameObject item)
+    {
+        var itemAnimal = item.GetComponent<Animal>();
+        return itemAnimal != null ? itemAnimal.GetAbility<ChildAbility>() : null;
     }
 }

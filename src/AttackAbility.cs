@@ -1,0 +1,4 @@
+public class AttackAbility : ActiveAbility
+{
+    public StatBar enemyHealthBar;
+}
