@@ -27,6 +27,9 @@ namespace UnityEngine
             all.Add(this);
         }
 
+        /// <summary>
+        /// An object kept out of the scene, as a prefab asset is.
+        /// </summary>
         public static GameObject Prefab(string name)
         {
             return new GameObject(name) { prefab = true };
