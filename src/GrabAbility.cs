@@ -173,13 +173,13 @@ public class GrabAbility : ActiveAbility
                 RemoveDeactivator(deactivators[i]);
         }
 
-        // The button sprite follows the mouth state every frame: release when food is held, feed
-        // when children are being tracked.
+        // The player's button sprite follows the mouth state every frame: release when food is
+        // held, feed when children are being tracked.
         if (foodInMouth == null)
             attackAbility.RemoveDeactivator(this);
-        else if (makeChildAbility != null && childs.Count > 0)
+        else if (playerAbility && makeChildAbility != null && childs.Count > 0)
             buttonImage.sprite = feedSprite;
-        else
+        else if (playerAbility)
             buttonImage.sprite = releaseSprite;
     }
 

@@ -92,6 +92,9 @@ public class JobTests
         Assert.Same(level.grab.grabSprite, level.grab.buttonImage.sprite);
         level.grab.Act();
         Assert.Same(level.mouth, food.transform.parent);
+        level.grab.playerAbility = false;
+        level.grab.buttonImage = null;
+        level.Play(1);
     }
 
     [Fact]
