@@ -53,7 +53,6 @@ public class EatAbility : ActiveAbility
         if (food != null && isEating)
         {
             animal.animator.SetTrigger("eating");
-            var lastProgress = food.progress;
             // The bite scales with frame time. With eatSpeed 10 and a 0.02 s frame, 2000 is passed
             // to Eat.
             var progressGap = food.Eat(this, 10000 * eatSpeed * Time.deltaTime);
