@@ -83,9 +83,9 @@ public class GrabAbility : ActiveAbility
         // deliver.
         if (presentInMouth == null && isPresent)
         {
-            presentInMouth = Instantiate(presentPrefab, mouth.position, Quaternion.Euler(0, 0f, 0)) as GameObject;
+            presentInMouth = Instantiate(presentPrefab, mouth.position, Quaternion.identity) as GameObject;
             presentInMouth.transform.parent = mouth;
-            presentInMouth.transform.localRotation = Quaternion.Euler(0, 0f, 0);
+            presentInMouth.transform.localRotation = Quaternion.identity;
             isPresentInMouth = true;
             AddDeactivator(presentInMouth);
             isPresentZone = false;

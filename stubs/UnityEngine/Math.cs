@@ -47,18 +47,6 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        /// <summary>
-        /// Degrees about z, then x, then y.
-        /// </summary>
-        public static Quaternion Euler(float x, float y, float z) => Turn(0, 1, 0, y) * Turn(1, 0, 0, x) * Turn(0, 0, 1, z);
-
-        private static Quaternion Turn(float ax, float ay, float az, float degrees)
-        {
-            var half = degrees * System.Math.PI / 360;
-            var sin = (float)System.Math.Sin(half);
-            return new Quaternion(ax * sin, ay * sin, az * sin, (float)System.Math.Cos(half));
-        }
-
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
