@@ -67,8 +67,8 @@ public class GetAllysAbility : ActiveAbility
         {
             var goAlly = Instantiate(GamePrefabs.Instance.allys.RandomItem(), animal.transform.position, animal.transform.rotation) as GameObject;
 
-            var alAnimal = goAlly.GetComponent<Animal>();
-            var ally = alAnimal.GetAbility<AllyAbility>();
+            var allyAnimal = goAlly.GetComponent<Animal>();
+            var ally = allyAnimal.GetAbility<AllyAbility>();
             // A freshly instantiated object has not run Start yet, so ForceStart comes before
             // SetAlly.
             ally.ForceStart();
@@ -115,22 +115,22 @@ public class GetAllysAbility : ActiveAbility
     {
         if (item.CompareTag("ally"))
         {
-            Animal go = item.GetComponent<Animal>();
+            Animal itemAnimal = item.GetComponent<Animal>();
 
-            if (go != null)
+            if (itemAnimal != null)
             {
-                AllyAbility goally = go.GetAbility<AllyAbility>();
-                ChildAbility childAbility = go.GetAbility<ChildAbility>();
-                Health health = go.GetAbility<Health>();
+                AllyAbility itemAlly = itemAnimal.GetAbility<AllyAbility>();
+                ChildAbility childAbility = itemAnimal.GetAbility<ChildAbility>();
+                Health health = itemAnimal.GetAbility<Health>();
 
-                if (!goally.isAlly && health.Value > 0)
+                if (!itemAlly.isAlly && health.Value > 0)
                 {
                     // Dead animals and animals whose ChildAbility object is active are not offered
                     // for recruiting.
                     if (childAbility == null || !childAbility.gameObject.activeSelf)
                     {
                         AddActivator(item);
-                        ally = goally;
+                        ally = itemAlly;
                     }
                 }
             }
@@ -152,10 +152,10 @@ public class GetAllysAbility : ActiveAbility
             // Falls back to the animal of the first remaining activator that is not an ally yet.
             foreach (var activator in activators)
             {
-                var goally = ((GameObject)activator).GetComponent<Animal>().GetAbility<AllyAbility>();
-                if (goally != null && !goally.isAlly)
+                var activatorAlly = ((GameObject)activator).GetComponent<Animal>().GetAbility<AllyAbility>();
+                if (activatorAlly != null && !activatorAlly.isAlly)
                 {
-                    ally = goally;
+                    ally = activatorAlly;
                     break;
                 }
             }
